@@ -22,15 +22,14 @@ public class PickupObject : MonoBehaviour
 
     public virtual void PickupAction(Collider other)
     {
-        // Calling an iterator method without StartCoroutine runs none of its body, so there is no
-        // delay here and the object is disabled at once.
-        WaitForSound();
-
-        gameObject.SetActive(false);
+        GetComponent<Collider>().enabled = false;
+        StartCoroutine(WaitForSound());
     }
 
     private IEnumerator WaitForSound()
     {
         yield return new WaitForSeconds(1.5f);
+
+        gameObject.SetActive(false);
     }
 }

@@ -253,6 +253,6 @@ public class TankBody : MonoBehaviour
 
     public void UnpausePlayer()
     {
-        canMove = true;
+        canMove = !dying;
     }
 }

@@ -107,7 +107,7 @@ public class Rigidbody : Component
 // A sphere at the transform's position
 public class Collider : Component
 {
-    public bool isTrigger;
+    public bool isTrigger, enabled = true;
     public float radius = 0.5f;
 }
 
@@ -129,7 +129,7 @@ public class AudioClip : Object
     public float length;
 }
 
-// Plays nothing: it counts as playing for its clip's length
+// Plays nothing: it counts as playing for its clip's length while its object is active
 public class AudioSource : Component
 {
     public AudioClip clip;
@@ -137,7 +137,7 @@ public class AudioSource : Component
     private float playedAt = float.NegativeInfinity;
 
     public void Play() => playedAt = PlayerLoop.realTime;
-    public bool isPlaying => clip && PlayerLoop.realTime - playedAt < clip.length;
+    public bool isPlaying => clip && gameObject.activeInHierarchy && PlayerLoop.realTime - playedAt < clip.length;
 }
 
 public enum ParticleSystemStopBehavior { StopEmittingAndClear }

@@ -124,11 +124,13 @@ public class JobTests
         Level.Build();
         Body.NumSecondaryShots = 4;
         Drive(0, 1, 40);
-        Assert.Equal((5, false, true), (Body.NumSecondaryShots, Level.Triggers["shot pickup"].activeSelf, Playing("shot pickup")));
+        Assert.Equal((5, true), (Body.NumSecondaryShots, Playing("shot pickup")));
+        Level.Run(75);
+        Assert.False(Level.Triggers["shot pickup"].activeSelf);
 
         Level.Build();
         Body.NumSecondaryShots = 5;
-        Drive(0, 1, 40);
+        Drive(0, 1, 115);
         Assert.Equal((5, true), (Body.NumSecondaryShots, Level.Triggers["shot pickup"].activeSelf));
     }
 
@@ -145,6 +147,7 @@ public class JobTests
         Drive(0, -1, 20);
         LevelManager.Instance.objective = LevelManager.LevelObjectives.PackagePickup;
         Drive(0, 1, 20);
+        Drive(0, 0, 75);
         Assert.Equal((false, 1), (Level.Triggers["east package"].activeSelf, LevelManager.Instance.pickupsNeeded));
 
         Drive(0, -1, 80);
