@@ -6,7 +6,7 @@ using static ObjectPoolManager;
 // The stand-in's world is static: one test at a time
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class LevelTests
 {
     private static TankBody Body => Level.Player.GetComponent<TankBody>();
     private static float Heading => Level.Heading(Level.Player.transform);
